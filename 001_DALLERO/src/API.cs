@@ -225,7 +225,7 @@ public class API
 	/// </summary>
 	public static void LoadInput()
 	{
-		FConfig sc = SceneManager.Instance.m_config;
+		FGameConfig sc = SceneManager.Instance.m_config;
 		DALLERO.Input.FInput.Instance.SetKey("Joystick_Steerleft",sc.save_input_JoystickSteerleft,"None");
 		DALLERO.Input.FInput.Instance.SetKey("Joystick_Steerright",sc.save_input_JoystickSteerright,"None");
 		// An axis pairs a negative and a positive key. An empty negative makes a one-sided axis,

@@ -249,3 +249,48 @@ public class FCarTransSerial : FCarTransBase
 		return false;
 	}
 }
+
+/// <summary>
+/// Automatic selector: P, R, D and N from No_GearAP, No_GearAR, No_GearAD and No_GearAN, as
+/// FCarTransSerial reads its own.
+/// </summary>
+public class FCarTransAuto : FCarTransBase
+{
+	public FCarTransAuto()
+	{
+
+	}
+
+	public override void Update(CARXCar car,FCarControlGlobal control)
+	{
+		base.Update(car,control);
+
+		if(!car.autoClutch)
+			car.autoClutch = true;
+
+		if(car.gearShifting != CarX.GearShiftType.Auto)
+			car.gearShifting = CarX.GearShiftType.Auto;
+
+		if(control.No_GearAP)
+		{
+			gearString = "P";
+			car.brake = 1.0f;
+			car.gear = 0;
+		}
+		else if(control.No_GearAR)
+		{
+			gearString = "R";
+			car.gear = -1;
+		}
+		else if(control.No_GearAD)
+		{
+			gearString = "D";
+			car.gear = (int)Mathf.Clamp(car.gear,1,5);
+		}
+		else
+		{
+			gearString = "N";
+			car.gear = 0;
+		}
+	}
+}

@@ -27,6 +27,8 @@ public class GameManager : MonoBehaviour {
 	
 	void Update () {
 		FInput.Instance.UpdateStatus();
+		if (FInput.Instance.GetKeyDown("No_CutScreen"))
+			StartCoroutine(API.CutScreen());
 	}
 	
 	void OnApplicationQuit() {

@@ -5,6 +5,46 @@ using UnityEngine;
 public class FGameConfig : DALLERO.Toollib.FSave
 {
     public int save_config_stopTime;
+
+    // Bindings read by API.LoadInput; "None" binds nothing.
+    public string save_input_control = "None";
+    public string save_input_JoystickSteerleft = "None";
+    public string save_input_JoystickSteerright = "None";
+    public string save_input_JoystickClutch = "None";
+    public string save_input_JoystickBrake = "None";
+    public string save_input_JoystickAccelerator = "None";
+    public string save_input_JoystickHandbrake = "None";
+    public string save_input_NoGearAP = "None";
+    public string save_input_NoGearAR = "None";
+    public string save_input_NoGearAD = "None";
+    public string save_input_NoGearAN = "None";
+    public string save_input_NoGearHR = "None";
+    public string save_input_NoGearH1 = "None";
+    public string save_input_NoGearH2 = "None";
+    public string save_input_NoGearH3 = "None";
+    public string save_input_NoGearH4 = "None";
+    public string save_input_NoGearH5 = "None";
+    public string save_input_NoGearEF = "None";
+    public string save_input_NoGearEN = "None";
+    public string save_input_NoGearEB = "None";
+    public string save_input_NoGearE1 = "None";
+    public string save_input_NoGearE2 = "None";
+    public string save_input_NoGearE3 = "None";
+    public string save_input_NoKeystart = "None";
+    public string save_input_NoKeyon = "None";
+    public string save_input_NoKeyoff = "None";
+    public string save_input_NoForwardLightLeft = "None";
+    public string save_input_NoForwardLightRight = "None";
+    public string save_input_NoDoubleflush = "None";
+    public string save_input_NoNearlight = "None";
+    public string save_input_NoFarlight = "None";
+    public string save_input_NoBrush1 = "None";
+    public string save_input_NoBrush2 = "None";
+    public string save_input_NoBrush3 = "None";
+    public string save_input_NoSeatbelt = "None";
+    public string save_input_NoDoor = "None";
+    public string save_input_NoSpeaker = "None";
+    public string save_input_NoCutScreen = "None";
 }
 
 public class GameWelcome : MonoBehaviour 
