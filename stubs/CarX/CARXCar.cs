@@ -53,7 +53,8 @@ public class CARXCar : MonoBehaviour
 	bool m_engine;
 
 	public float accelerate, brake, clutch, handbrake, starter;
-	public int gear;
+	// A car starts in first gear.
+	public int gear = 1;
 	public bool autoClutch = true, simpleSimulationMode;
 	public CarX.GearShiftType gearShifting;
 

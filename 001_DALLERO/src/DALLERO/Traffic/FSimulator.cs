@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using UnityEngine;
+using DALLERO.Traffic.AI;
+using DALLERO.Traffic.Road;
+
+namespace DALLERO.Traffic
+{
+	/// <summary>
+	/// Moves the registered cars and walkers along the road points. Each fixed step every agent
+	/// gives its state; agents that drive or walk by themselves (isControl) only stand in the way,
+	/// the others are told how to go on toward their next point.
+	/// </summary>
+	[AddComponentMenu("Traffic/Simulator")]
+	public class FSimulator : MonoBehaviour
+	{
+		public FGraphData graphData = new FGraphData();
+		public float cruiseSpeed = 30.0f;
+		public float brakeDistance = 12.0f;
+		public float pedeSpeed = 1.0f;
+
+		class Agent
+		{
+			public FIVehicle vehicle;
+			public FIPede pede;
+			public AIState state;
+			public FRoadPoint target;
+		}
+
+		private List<Agent> m_agents = new List<Agent>();
+
+		public void AddTrafficVehicle(FIVehicle vehicle, Vector3 position)
+		{
+			Add(new Agent { vehicle = vehicle, state = new VehicleState() }, false, position);
+		}
+
+		public void AddTrafficPede(FIPede pede, Vector3 position)
+		{
+			Add(new Agent { pede = pede, state = new PedeState() }, true, position);
+		}
+
+		void Add(Agent agent, bool pede, Vector3 position)
+		{
+			agent.state.position = position;
+			// The path starts at the nearest point of the agent's kind.
+			foreach (FRoadPoint p in graphData.points)
+			{
+				if (p.isPede == pede && (agent.target == null || Vector3.Distance(p.position, position) < Vector3.Distance(agent.target.position, position)))
+					agent.target = p;
+			}
+			m_agents.Add(agent);
+		}
+
+		public void RemoveTrafficVehicle(FIVehicle vehicle)
+		{
+			m_agents.RemoveAll(a => a.vehicle == vehicle);
+		}
+
+		public void RemoveTrafficPede(FIPede pede)
+		{
+			m_agents.RemoveAll(a => a.pede == pede);
+		}
+
+		/// <summary>
+		/// False while any registered agent stands within radius of the position.
+		/// </summary>
+		public bool CanGameEntry(Vector3 position, float radius)
+		{
+			foreach (Agent a in m_agents)
+			{
+				if (Vector3.Distance(a.state.position, position) < radius)
+					return false;
+			}
+			return true;
+		}
+
+		void FixedUpdate()
+		{
+			Agent[] agents = m_agents.ToArray();
+			foreach (Agent a in agents)
+			{
+				if (a.vehicle != null)
+					a.vehicle.GetState(a.state);
+				else
+					a.pede.GetState(a.state);
+			}
+
+			foreach (Agent a in agents)
+			{
+				if (a.state.isControl || a.target == null || !m_agents.Contains(a))
+					continue;
+
+				Vector3 to = a.target.position - a.state.position;
+				to.y = 0;
+				if (to.magnitude < (a.vehicle != null ? 2.0f : 0.5f))
+				{
+					if (a.target.next.Length == 0)
+					{
+						if (a.vehicle != null)
+							a.vehicle.OnEndOfPath();
+						else
+							a.pede.OnEndOfPath();
+						continue;
+					}
+					a.target = a.target.next[Random.Range(0, a.target.next.Length)];
+					to = a.target.position - a.state.position;
+					to.y = 0;
+				}
+
+				if (a.vehicle != null)
+				{
+					Drive(a, (VehicleState)a.state, to, agents);
+					a.vehicle.SetState(a.state);
+				}
+				else
+				{
+					PedeState ps = (PedeState)a.state;
+					ps.forward = to.normalized;
+					ps.ani = PedeState.PedeAnimation.run;
+					ps.velocity = ps.forward * pedeSpeed;
+					a.pede.SetState(ps);
+				}
+			}
+		}
+
+		void Drive(Agent a, VehicleState vs, Vector3 to, Agent[] agents)
+		{
+			vs.steer = Mathf.Clamp(SignedAngle(vs.forward, to) / 30.0f, -1, 1);
+			vs.accel = vs.speed < cruiseSpeed ? 1 : 0;
+			vs.brake = 0;
+			foreach (Agent other in agents)
+			{
+				if (other == a || !m_agents.Contains(other))
+					continue;
+				Vector3 d = other.state.position - vs.position;
+				float ahead = Vector3.Dot(d, vs.forward.normalized);
+				if (ahead > 0 && ahead < brakeDistance + vs.length && (d - vs.forward.normalized * ahead).magnitude < 2.5f)
+				{
+					vs.brake = 1;
+					vs.accel = 0;
+				}
+			}
+
+			// The turn the path makes at the point ahead gives the signal.
+			float turn = 0;
+			if (a.target.next.Length > 0)
+				turn = SignedAngle(to, a.target.next[0].position - a.target.position);
+			vs.leftSingle = turn < -20.0f ? 1 : 0;
+			vs.rightSingle = turn > 20.0f ? 1 : 0;
+		}
+
+		// Degrees around the up axis from one direction to another; positive turns right.
+		static float SignedAngle(Vector3 from, Vector3 to)
+		{
+			return Mathf.Rad2Deg * (float)System.Math.Atan2(from.z * to.x - from.x * to.z, from.x * to.x + from.z * to.z);
+		}
+	}
+}
