@@ -220,7 +220,7 @@ namespace UnityEngine
 		public void Play()
 		{
 			isPlaying = true;
-			Console.WriteLine("AudioSource plays " + clip.name);
+			Console.WriteLine("AudioSource plays " + clip.name + " at " + Time.time.ToString("F2") + " s");
 		}
 
 		public void Stop() { isPlaying = false; }
