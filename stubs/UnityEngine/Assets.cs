@@ -32,7 +32,6 @@ namespace UnityEngine
 	{
 		public static int NameToLayer(string layerName)
 		{
-			if (layerName == "Default") return 0;
 			if (layerName == "Car") return 8;
 			return -1;
 		}
@@ -231,7 +230,6 @@ namespace UnityEngine
 	{
 		public string error;
 		public AudioClip audioClip { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url)
 		{

@@ -24,8 +24,6 @@ namespace UnityEngine
 			return false;
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public override bool Equals(object o) { return ReferenceEquals(this, o); }
-		public override int GetHashCode() { return base.GetHashCode(); }
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
@@ -71,8 +69,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") {}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -91,7 +87,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_active; } }
 		public bool activeInHierarchy
 		{
@@ -113,7 +108,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component AddComponent(Type type)
+		Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
@@ -124,7 +119,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components)
 				if (type.IsInstanceOfType(c)) return c;
@@ -173,7 +168,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 	}
 
 	public enum Space { World, Self }
@@ -249,8 +243,6 @@ namespace UnityEngine
 			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
 		public void LookAt(Vector3 worldPosition) { rotation = Quaternion.LookRotation(worldPosition - position); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 
@@ -277,7 +269,5 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.s_coroutines.RemoveAll(c => c.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 }
