@@ -23,7 +23,7 @@ public class FCarControlGlobal
 /// </summary>
 public class FCarControlBase
 {
-	public FCarControlGlobal m_global = new FCarControlGlobal();
+	protected FCarControlGlobal m_global = new FCarControlGlobal();
 	protected FCarTransBase m_trans = new FCarTransReverse();
 
 	public void SetTranssion(FCarTransBase trans)

@@ -14,9 +14,10 @@ namespace DALLERO.Traffic
 	public class FSimulator : MonoBehaviour
 	{
 		public FGraphData graphData = new FGraphData();
-		public float cruiseSpeed = 30.0f;
-		public float brakeDistance = 12.0f;
-		public float pedeSpeed = 1.0f;
+		// km/h for cars, m/s for walkers; cars brake for what stands this far ahead.
+		const float cruiseSpeed = 30.0f;
+		const float brakeDistance = 12.0f;
+		const float pedeSpeed = 1.0f;
 
 		class Agent
 		{
