@@ -135,7 +135,8 @@ namespace DALLERO.Tests.Game
 		public void AICarFollowsItsLaneSignalsBrakesAndEnds()
 		{
 			Simulator();
-			FRoadPoint[] lane = Path(false, Vector3.zero, new Vector3(0, 0, 40), new Vector3(30, 0, 70));
+			FRoadPoint[] lane = Path(false, Vector3.zero, new Vector3(0, 0, 40), new Vector3(40, 0, 40), new Vector3(80, 0, 40));
+			lane[0].isEntry = false;
 			Center(0, 1, 500);
 			center.pedePrefabs = new GameObject[0];
 			TrafficPlayerCar player = Agent<TrafficPlayerCar>("player", new Vector3(0, 0, 25));
@@ -161,16 +162,52 @@ namespace DALLERO.Tests.Game
 			Object.Destroy(GameObject.Find("broken"));
 			World.Run(3);
 			Assert.True(car.transform.position.z > 25);
+			while (car.transform.position.z < 39) Engine.Step(0.02f);
+			// Swung wide after the corner, onto a lane that runs straight on.
+			Engine.Step(0.02f);
+			car.transform.position = new Vector3(25, 0, 48);
+			car.transform.rotation = Quaternion.LookRotation(lane[2].position - car.transform.position);
+			while (car.transform.position.x < 34)
+			{
+				Engine.Step(0.02f);
+				Assert.False(left.enabled || right.enabled);
+			}
 			for (int i = 0; i < 1500 && car; i++) Engine.Step(0.02f);
 			Assert.False(car);
 			Assert.Equal((int)slots + 1, new FReflector(0).GetPrivateMemberValue(center, "SpawnVehicleCount"));
+
+			// At forks the lamp shows the branch each car then takes.
+			GameObject[] cars = new GameObject[4];
+			bool[,] lit = new bool[4, 2];
+			for (int k = 0; k < 4; k++)
+			{
+				FRoadPoint[] fork = Path(false, new Vector3(100 * k, 0, -300), new Vector3(100 * k, 0, -260));
+				fork[1].next = new[] { Point(100 * k - 30, -230, false, false), Point(100 * k + 30, -230, false, false) };
+				fork[0].isEntry = false;
+				cars[k] = center.SpawnVehicle(fork[0], center.vehiclePrefabs[0]);
+			}
+			while (cars[0].transform.position.z < -262)
+			{
+				Engine.Step(0.02f);
+				for (int k = 0; k < 4; k++)
+				{
+					lit[k, 0] |= cars[k].transform.Find("L").GetComponent<Renderer>().enabled;
+					lit[k, 1] |= cars[k].transform.Find("R").GetComponent<Renderer>().enabled;
+				}
+			}
+			World.Run(3);
+			for (int k = 0; k < 4; k++)
+			{
+				bool wentLeft = cars[k].transform.position.x < 100 * k;
+				Assert.True(lit[k, 0] == wentLeft && lit[k, 1] == !wentLeft);
+			}
 		}
 
 		[Fact]
-		public void WalkerWalksLevelAndEndsWhilePlayersStay()
+		public void WalkerFacesLevelClimbsAndEndsWhilePlayersStay()
 		{
 			Simulator();
-			FRoadPoint[] path = Path(true, Vector3.zero, new Vector3(0, 0, 3), new Vector3(3, 2, 3));
+			FRoadPoint[] path = Path(true, Vector3.zero, new Vector3(0, 0, 3), new Vector3(3, 0.5f, 3));
 			Center(1, 0, 500);
 			center.vehiclePrefabs = new GameObject[0];
 			FTrafficPlayerPede player = Agent<FTrafficPlayerPede>("player", new Vector3(0, 0, 3));
@@ -183,7 +220,13 @@ namespace DALLERO.Tests.Game
 			World.Run(3);
 			Assert.True(pede.transform.position.x > 0.5f);
 			Assert.Equal(0f, pede.transform.forward.y, 3);
-			World.Run(4);
+			float y = 0;
+			for (int i = 0; i < 200 && pede; i++)
+			{
+				y = pede.transform.position.y;
+				Engine.Step(0.02f);
+			}
+			Assert.InRange(y, 0.4f, 0.5f);
 			Assert.False(pede);
 			Assert.True(player && car);
 			Assert.Equal(new Vector3(0, 0, 3), player.transform.position);

@@ -24,7 +24,8 @@ namespace DALLERO.Traffic
 			public FIVehicle vehicle;
 			public FIPede pede;
 			public AIState state;
-			public FRoadPoint target;
+			// The point the agent came from, the one it heads for and the one it goes on to.
+			public FRoadPoint from, target, after;
 		}
 
 		private List<Agent> m_agents = new List<Agent>();
@@ -48,6 +49,8 @@ namespace DALLERO.Traffic
 				if (p.isPede == pede && (agent.target == null || Vector3.Distance(p.position, position) < Vector3.Distance(agent.target.position, position)))
 					agent.target = p;
 			}
+			if (agent.target != null)
+				agent.after = Pick(agent.target);
 			m_agents.Add(agent);
 		}
 
@@ -102,7 +105,9 @@ namespace DALLERO.Traffic
 							a.pede.OnEndOfPath();
 						continue;
 					}
-					a.target = a.target.next[Random.Range(0, a.target.next.Length)];
+					a.from = a.target;
+					a.target = a.after;
+					a.after = Pick(a.target);
 					to = a.target.position - a.state.position;
 					to.y = 0;
 				}
@@ -115,7 +120,7 @@ namespace DALLERO.Traffic
 				else
 				{
 					PedeState ps = (PedeState)a.state;
-					ps.forward = to.normalized;
+					ps.forward = (a.target.position - a.state.position).normalized;
 					ps.ani = PedeState.PedeAnimation.run;
 					ps.velocity = ps.forward * pedeSpeed;
 					a.pede.SetState(ps);
@@ -141,12 +146,17 @@ namespace DALLERO.Traffic
 				}
 			}
 
-			// The turn the path makes at the point ahead gives the signal.
+			// The turn the lane makes at the point ahead gives the signal.
 			float turn = 0;
-			if (a.target.next.Length > 0)
-				turn = SignedAngle(to, a.target.next[0].position - a.target.position);
+			if (a.after != null)
+				turn = SignedAngle(a.from != null ? a.target.position - a.from.position : to, a.after.position - a.target.position);
 			vs.leftSingle = turn < -20.0f ? 1 : 0;
 			vs.rightSingle = turn > 20.0f ? 1 : 0;
+		}
+
+		static FRoadPoint Pick(FRoadPoint p)
+		{
+			return p.next.Length > 0 ? p.next[Random.Range(0, p.next.Length)] : null;
 		}
 
 		// Degrees around the up axis from one direction to another; positive turns right.
