@@ -136,7 +136,6 @@ namespace DALLERO.Tests.Game
 		{
 			Simulator();
 			FRoadPoint[] lane = Path(false, Vector3.zero, new Vector3(0, 0, 40), new Vector3(40, 0, 40), new Vector3(80, 0, 40));
-			lane[0].isEntry = false;
 			Center(0, 1, 500);
 			center.pedePrefabs = new GameObject[0];
 			TrafficPlayerCar player = Agent<TrafficPlayerCar>("player", new Vector3(0, 0, 25));

@@ -97,7 +97,7 @@ namespace DALLERO.Traffic
 				to.y = 0;
 				if (to.magnitude < (a.vehicle != null ? 2.0f : 0.5f))
 				{
-					if (a.target.next.Length == 0)
+					if (a.after == null)
 					{
 						if (a.vehicle != null)
 							a.vehicle.OnEndOfPath();
