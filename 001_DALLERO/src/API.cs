@@ -287,10 +287,7 @@ public class API
 		DALLERO.Input.FInput.Instance.SetKey("No_Seatbelt",sc.save_input_NoSeatbelt,"None");
 		DALLERO.Input.FInput.Instance.SetKey("No_Door",sc.save_input_NoDoor,"None");
 		DALLERO.Input.FInput.Instance.SetKey("No_Speaker",sc.save_input_NoSpeaker,"None");
-		DALLERO.Input.FInput.Instance.SetKey("No_CutScreen",sc.save_input_NoCutScreen,"None");
-		// Registered a second time with the fixed key Insert, so the configured value is replaced
-		// whenever this later binding takes precedence.
-		DALLERO.Input.FInput.Instance.SetKey("No_CutScreen","Insert","None");
+		DALLERO.Input.FInput.Instance.SetKey("No_CutScreen",sc.save_input_NoCutScreen,"Insert");
 	}
 
 	/// <summary>
@@ -320,6 +317,7 @@ public class API
 		screenShot.Apply();
 		
 		byte[] bytes = screenShot.EncodeToPNG();
+		Object.Destroy(screenShot);
 		System.IO.File.WriteAllBytes(filename, bytes);
 	}
 	

@@ -71,9 +71,9 @@ public class ControlCarAttribute : MonoBehaviour
             car.starter = 1f;
         if (car.isEngineWorks == true)
         {
-            // Steer values at exactly -1 or 1 leave the wheel at its last angle; inside the range
-            // the wheel turns up to 540 degrees each way, e.g. 0.5 gives 270.
-            if (car.GetSteer() > -1f && car.GetSteer() < 1f)
+            // The wheel turns up to 540 degrees each way, e.g. 0.5 gives 270; values outside -1..1
+            // leave it at its last angle.
+            if (car.GetSteer() >= -1f && car.GetSteer() <= 1f)
                 Steer.transform.localEulerAngles = new Vector3(Steer.transform.localEulerAngles.x, Steer.transform.localEulerAngles.y, car.GetSteer() * 540f);
             nearLight.gameObject.SetActive(car.m_Nearlight);
             farLight.gameObject.SetActive(car.m_Farlight);
@@ -81,8 +81,8 @@ public class ControlCarAttribute : MonoBehaviour
             // One degree of needle per km/h, negated so the needle sweeps the other way round the
             // dial.
             speedPointer.localEulerAngles = new Vector3(speedPointer.localEulerAngles.x, speedPointer.localEulerAngles.y, -car.speedKMH);
-            // One degree per 1000 rpm, so 6000 rpm turns the needle only 6 degrees.
-            rpmPointer.localEulerAngles = new Vector3(rpmPointer.localEulerAngles.x, rpmPointer.localEulerAngles.y, car.rpm / 1000f);
+            // 30 degrees per 1000 rpm, so 6000 rpm turns the needle 180 degrees.
+            rpmPointer.localEulerAngles = new Vector3(rpmPointer.localEulerAngles.x, rpmPointer.localEulerAngles.y, car.rpm * 0.03f);
             // Hazard flashing lights both sides; indicator and outside flare share the same blink
             // phase.
             leftIndicator.gameObject.SetActive((isflicker) && (car.m_ForwardLightLeft || car.m_DoubleFlush));

@@ -80,10 +80,10 @@ public class EventTrigger : MonoBehaviour
             VoiceSpeaker.Instance.Say("setting/4.ogg");
             yield return new WaitForSeconds(5);
             
-            ani_person.Play("plus");
+            if (ani_person != null) ani_person.Play("plus");
             yield return new WaitForSeconds(18);            
 
-            ani_person.Play("idle");
+            if (ani_person != null) ani_person.Play("idle");
             // Adds 0.1 every 3 s until full; from 0.3 that is 7 steps, about 21 s. Float steps can
             // overshoot 1 and still end the loop.
             while (RunningUIManager.instance.PowerBar.value < 1)
@@ -92,7 +92,7 @@ public class EventTrigger : MonoBehaviour
                 yield return new WaitForSeconds(3);   
             }
             
-            ani_person.Play("minu");
+            if (ani_person != null) ani_person.Play("minu");
             yield return new WaitForSeconds(18);            
 
             RunningUIManager.instance.SetTipContent("电量已充满，感谢您的使用！");

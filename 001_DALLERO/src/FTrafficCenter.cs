@@ -67,7 +67,7 @@ public class FTrafficCenter : MonoBehaviour {
 	}
 	
 	public void SpawnPedes(bool bstart) {
-		if (pedePrefabs.Length == 0) return;
+		if (pedePrefabs.Length == 0 || simulator == null) return;
 		
 		if (bstart) {
 			List<int> l_indexes = new List<int>();
@@ -128,7 +128,7 @@ public class FTrafficCenter : MonoBehaviour {
 	}
 	
 	public void SpawnVehicles(bool bstart) {
-		if (vehiclePrefabs.Length == 0) return;
+		if (vehiclePrefabs.Length == 0 || simulator == null) return;
 		
 		if (bstart) {
 			List<int> l_indexes = new List<int>();

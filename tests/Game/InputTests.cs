@@ -25,7 +25,7 @@ namespace DALLERO.Tests.Game
 			Assert.Equal("JoystickAxisX-", In.GetText("Joystick_Steerleft", 1));
 			Assert.Equal("JoystickButton6", In.GetText("No_Seatbelt", 1));
 			Assert.Equal("LeftArrow", In.GetText("Keyboard_Left", 2));
-			Assert.Equal("Insert", In.GetText("No_CutScreen", 1));
+			Assert.Equal("JoystickButton38", In.GetText("No_CutScreen", 1));
 			Assert.Equal("no key", In.GetText("Unknown", 1));
 			Assert.Equal("Keyboard_Right", In.GetFAxis("Keyboard_Steer")._positive);
 		}

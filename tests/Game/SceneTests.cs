@@ -149,6 +149,16 @@ namespace DALLERO.Tests.Game
 			Assert.Same(car.gameObject, FStaticCamera.Instance.target);
 			Assert.Equal(Quaternion.LookRotation(car.transform.position - FStaticCamera.Instance.transform.position).eulerAngles, FStaticCamera.Instance.transform.eulerAngles);
 
+			// A station with no person animation still gives the car back.
+			Animation alone = Animated("alone", "in", "stand", "out");
+			EventTrigger bare = new GameObject("bare").AddComponent<EventTrigger>();
+			bare.animationCar = alone.transform;
+			Engine.Step(0.02f);
+			Enter(bare, car);
+			Run(80);
+			Assert.False(GameRunning.isaction);
+			Assert.True(car.gameObject.activeSelf && alone.IsPlaying("out"));
+
 			ev.isEnd = true;
 			car.transform.position = new Vector3(100, 0, 100);
 			Enter(ev, car);
@@ -217,7 +227,7 @@ namespace DALLERO.Tests.Game
 			while (Time.time < 0.61f) Engine.Step(0.02f);
 			Assert.Equal(270f, steer.localEulerAngles.z, 2);
 			Assert.Equal(360f - car.speedKMH, speed.localEulerAngles.z, 2);
-			Assert.Equal(car.rpm / 1000f, rpm.localEulerAngles.z, 2);
+			Assert.Equal(car.rpm * 0.03f, rpm.localEulerAngles.z, 2);
 			Assert.True(far.gameObject.activeSelf && farLamp.gameObject.activeSelf && !near.gameObject.activeSelf);
 			Assert.True(left.gameObject.activeSelf && tLeft.gameObject.activeSelf && !right.gameObject.activeSelf && !tRight.gameObject.activeSelf);
 			Assert.True(belt.gameObject.activeSelf && !hand.gameObject.activeSelf);
@@ -228,7 +238,7 @@ namespace DALLERO.Tests.Game
 			car.SetSteer(1, false);
 			while (Time.time < 1.21f) Engine.Step(0.02f);
 			Assert.True(left.gameObject.activeSelf && right.gameObject.activeSelf && tRight.gameObject.activeSelf && hand.gameObject.activeSelf);
-			Assert.Equal(270f, steer.localEulerAngles.z, 2);
+			Assert.Equal(180f, steer.localEulerAngles.z, 2);
 		}
 
 		[Fact]

@@ -1060,8 +1060,9 @@ namespace DALLERO.Input
 			
 			BinaryFormatter br = new BinaryFormatter();
 			br.Binder = new FInputBinder();
-			FInputDump indump = (FInputDump)br.Deserialize(loadstream);
-			loadstream.Close();
+			FInputDump indump;
+			try { indump = (FInputDump)br.Deserialize(loadstream); }
+			finally { loadstream.Close(); }
 			
 			// Each pool is replaced only after deserialization succeeds, and entries are keyed by
 			// their stored names. A duplicate name keeps the last one read.
