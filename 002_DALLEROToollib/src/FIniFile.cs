@@ -35,7 +35,7 @@ namespace DALLERO.Toollib
 
             // OpenOrCreate makes a missing file be created empty, so Load returns true with no
             // sections instead of failing.
-            FileStream fileStream = new FileStream(filename, FileMode.OpenOrCreate);
+            FileStream fileStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Read);
             if (fileStream == null)
                 return false;
 
@@ -85,7 +85,7 @@ namespace DALLERO.Toollib
                 else
                 {
                     // 读取key, value
-                    string[] arr = line.Split('=');
+                    string[] arr = line.Split(new char[] { '=' }, 2);
                     if (arr.Length >= 2)
                     {
                         // Key and value are not trimmed, so "k = v" stores key "k " and value "
@@ -296,7 +296,7 @@ namespace DALLERO.Toollib
             foreach (string section in iniData.Keys)
             {
                 // Lines end in a bare '\n' whatever the platform. Keys and values are written raw,
-                // so a value holding '=' or a line break will not read back the same.
+                // so a key holding '=' or a line break will not read back the same.
                 streamWrite.Write("[" + section + "]" + '\n');
                 foreach (string key in iniData[section].Keys)
                 {

@@ -26,7 +26,7 @@ namespace DALLERO.Toollib
             Clear();
 
             // A missing file is created empty, so a first Load succeeds with no keys.
-            FileStream fileStream = new FileStream(filename, FileMode.OpenOrCreate);
+            FileStream fileStream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Read);
             if (fileStream == null)
                 return false;
 
@@ -56,7 +56,7 @@ namespace DALLERO.Toollib
                     continue;
 
                 // 读取key, value
-                string[] arr = line.Split(new char[] { '=' });
+                string[] arr = line.Split(new char[] { '=' }, 2);
                 if (arr.Length >= 2)
                 {
                     SetKey(arr[0], arr[1]);   
@@ -85,7 +85,7 @@ namespace DALLERO.Toollib
 
             foreach (string key in prefData.Keys)
             {
-                // Values holding '=' or a line break do not round-trip through Load.
+                // Values holding a line break do not round-trip through Load.
                 streamWrite.Write(key + "=" + prefData[key] + '\n');
             }
 

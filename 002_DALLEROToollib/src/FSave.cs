@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -75,38 +76,38 @@ namespace DALLERO.Toollib
 
                     if (field.FieldType == typeof(Rect) && strKeys.Length >= 2)
                     {
-                        // Unlike the scalar cases, missing keys give 0 here, so a section absent
-                        // from the file resets the field to zero.
-                        float left = pIni.ReadFloat(strKeys[1], "left", 0);
-                        float top = pIni.ReadFloat(strKeys[1], "top", 0);
-                        float width = pIni.ReadFloat(strKeys[1], "width", 0);
-                        float height = pIni.ReadFloat(strKeys[1], "height", 0);
+                        Rect r = (Rect)field.GetValue(this);
+                        float left = pIni.ReadFloat(strKeys[1], "left", r.xMin);
+                        float top = pIni.ReadFloat(strKeys[1], "top", r.yMin);
+                        float width = pIni.ReadFloat(strKeys[1], "width", r.width);
+                        float height = pIni.ReadFloat(strKeys[1], "height", r.height);
                         field.SetValue(this, new Rect(left, top, width, height));
                     }
 
                     if (field.FieldType == typeof(Vector2) && strKeys.Length >= 2)
                     {
-                        float x = pIni.ReadFloat(strKeys[1], "x", 0);
-                        float y = pIni.ReadFloat(strKeys[1], "y", 0);
+                        Vector2 v = (Vector2)field.GetValue(this);
+                        float x = pIni.ReadFloat(strKeys[1], "x", v.x);
+                        float y = pIni.ReadFloat(strKeys[1], "y", v.y);
                         field.SetValue(this, new Vector2(x, y));
                     }
 
                     if (field.FieldType == typeof(Vector3) && strKeys.Length >= 2)
                     {
-                        float x = pIni.ReadFloat(strKeys[1], "x", 0);
-                        float y = pIni.ReadFloat(strKeys[1], "y", 0);
-                        float z = pIni.ReadFloat(strKeys[1], "z", 0);
+                        Vector3 v = (Vector3)field.GetValue(this);
+                        float x = pIni.ReadFloat(strKeys[1], "x", v.x);
+                        float y = pIni.ReadFloat(strKeys[1], "y", v.y);
+                        float z = pIni.ReadFloat(strKeys[1], "z", v.z);
                         field.SetValue(this, new Vector3(x, y, z));
                     }
 
-                    // SaveFile writes no Quaternion case, so such a field reads back zeros unless
-                    // the file was edited by hand.
                     if (field.FieldType == typeof(Quaternion) && strKeys.Length >= 2)
                     {
-                        float x = pIni.ReadFloat(strKeys[1], "x", 0);
-                        float y = pIni.ReadFloat(strKeys[1], "y", 0);
-                        float z = pIni.ReadFloat(strKeys[1], "z", 0);
-                        float w = pIni.ReadFloat(strKeys[1], "w", 0);
+                        Quaternion q = (Quaternion)field.GetValue(this);
+                        float x = pIni.ReadFloat(strKeys[1], "x", q.x);
+                        float y = pIni.ReadFloat(strKeys[1], "y", q.y);
+                        float z = pIni.ReadFloat(strKeys[1], "z", q.z);
+                        float w = pIni.ReadFloat(strKeys[1], "w", q.w);
                         field.SetValue(this, new Quaternion(x, y, z, w));
                     }
                     
@@ -142,7 +143,7 @@ namespace DALLERO.Toollib
                         float[] flts = new float[vals.Length];
                         for (int i = 0; i < vals.Length; i++)
                         {
-                            flts[i] = float.Parse(vals[i]);
+                            flts[i] = float.Parse(vals[i], CultureInfo.InvariantCulture);
                         }
                         field.SetValue(this, flts);
                     }
@@ -240,8 +241,8 @@ namespace DALLERO.Toollib
                         pIni.WriteFloat(strKeys[1], "height", r.height);
                     }
 
-                    // Vector2 and Vector3 both use keys x, y, z in one section, so two fields
-                    // sharing a section name overwrite each other.
+                    // Vector2, Vector3 and Quaternion all use keys x, y, z in one section, so two
+                    // fields sharing a section name overwrite each other.
                     if (field.FieldType == typeof(Vector2) && strKeys.Length >= 2)
                     {
                         Vector2 v = (Vector2)field.GetValue(this);
@@ -255,6 +256,15 @@ namespace DALLERO.Toollib
                         pIni.WriteFloat(strKeys[1], "x", v.x);
                         pIni.WriteFloat(strKeys[1], "y", v.y);
                         pIni.WriteFloat(strKeys[1], "z", v.z);
+                    }
+
+                    if (field.FieldType == typeof(Quaternion) && strKeys.Length >= 2)
+                    {
+                        Quaternion q = (Quaternion)field.GetValue(this);
+                        pIni.WriteFloat(strKeys[1], "x", q.x);
+                        pIni.WriteFloat(strKeys[1], "y", q.y);
+                        pIni.WriteFloat(strKeys[1], "z", q.z);
+                        pIni.WriteFloat(strKeys[1], "w", q.w);
                     }
                     
                     // Written comma-separated with no trailing comma, e.g. {1,2,3} gives "1,2,3"
@@ -280,10 +290,9 @@ namespace DALLERO.Toollib
                         string floetstr = "";
                         foreach (float i in floats)
                         {
-                            // Floats use the current culture; where that uses a comma decimal
-                            // mark, the list separator collides with it and reads back as extra
-                            // elements.
-                            floetstr += i.ToString();
+                            // Written with a '.' decimal mark whatever the culture, so the comma
+                            // stays the list separator.
+                            floetstr += i.ToString(CultureInfo.InvariantCulture);
                             floetstr += ",";
                         }
                         if (floetstr != "")

@@ -81,8 +81,9 @@ namespace DALLERO.Toollib
             rowList.Clear();
             colList.Clear();
 
-            // FileMode.Open throws for a missing file instead of returning false.
-            FileStream fileStream = new FileStream(filename, FileMode.Open);
+            if (File.Exists(filename) == false)
+                return false;
+            FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
             if (fileStream == null)
                 return false;
 

@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using DALLERO.Toollib;
 using UnityEngine;
 using Xunit;
@@ -39,6 +41,7 @@ namespace DALLERO.Tests.Toollib
 
 			ini.WriteInt("new", "n", 5);
 			ini.WriteBool("new", "b", true);
+			ini.WriteString("new", "url", "a=b=c");
 			Assert.True(ini.DelKey("car", "bad"));
 			Assert.False(ini.DelKey("car", "bad"));
 			Assert.True(ini.Save(path));
@@ -46,6 +49,7 @@ namespace DALLERO.Tests.Toollib
 			Assert.True(again.Load(path));
 			Assert.Equal(5, again.ReadInt("new", "n", 0));
 			Assert.True(again.ReadBool("new", "b", false));
+			Assert.Equal("a=b=c", again.ReadString("new", "url", "-"));
 			Assert.False(again.HasKey("car", "bad"));
 		}
 
@@ -74,12 +78,14 @@ namespace DALLERO.Tests.Toollib
 			Assert.Equal(2f, prefs.GetFloat("none", 2f));
 			prefs.SetBool("b", true);
 			prefs.SetFloat("f", 0.5f);
+			prefs.SetString("url", "a=b=c");
 			prefs.DeleteKey("count");
 			prefs.Save(path);
 			FPrefs again = new FPrefs();
 			again.Load(path);
 			Assert.True(again.GetBool("b", false));
 			Assert.Equal(0.5f, again.GetFloat("f", 0));
+			Assert.Equal("a=b=c", again.GetString("url", ""));
 			Assert.False(again.HasKey("count"));
 
 			FPlayerPrefs.Load(Path.Combine(dir, "player.txt"));
@@ -108,6 +114,7 @@ namespace DALLERO.Tests.Toollib
 			public Rect save_view = new Rect(1, 2, 3, 4);
 			public Vector2 save_pad = new Vector2(5, 6);
 			public Vector3 save_seat = new Vector3(7, 8, 9);
+			public Quaternion save_turn = new Quaternion(0, 0.6f, 0, 0.8f);
 			public int[] save_car_ratios = { 3, 2, 1 };
 			public float[] save_car_weights = { 0.5f, 1.5f };
 			public bool[] save_car_lamps = { true, false };
@@ -117,14 +124,21 @@ namespace DALLERO.Tests.Toollib
 		public void SaveKeepsEveryHandledTypeAndTheDefaultsOfMissingKeys()
 		{
 			string path = Path.Combine(dir, "sub", "profile.ini");
-			Assert.True(new Profile().SaveFile(path));
 			Profile p = new Profile
 			{
 				save_car_gears = 0, save_car_name = "", save_car_mass = 0, save_car_abs = false,
-				save_view = new Rect(), save_pad = new Vector2(), save_seat = Vector3.zero,
+				save_view = new Rect(), save_pad = new Vector2(), save_seat = Vector3.zero, save_turn = new Quaternion(),
 				save_car_ratios = null, save_car_weights = null, save_car_lamps = null
 			};
-			Assert.True(p.OpenFile(path));
+			// Saved and reopened where the decimal mark is a comma.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				Assert.True(new Profile().SaveFile(path));
+				Assert.True(p.OpenFile(path));
+			}
+			finally { Thread.CurrentThread.CurrentCulture = culture; }
 			Assert.Equal(5, p.save_car_gears);
 			Assert.Equal("bus", p.save_car_name);
 			Assert.Equal(1200.5f, p.save_car_mass);
@@ -132,6 +146,7 @@ namespace DALLERO.Tests.Toollib
 			Assert.Equal(new[] { 2f, 4f }, new[] { p.save_view.yMin, p.save_view.height });
 			Assert.Equal(6f, p.save_pad.y);
 			Assert.Equal(new Vector3(7, 8, 9), p.save_seat);
+			Assert.Equal(new Quaternion(0, 0.6f, 0, 0.8f), p.save_turn);
 			Assert.Equal(new[] { 3, 2, 1 }, p.save_car_ratios);
 			Assert.Equal(new[] { 0.5f, 1.5f }, p.save_car_weights);
 			Assert.Equal(new[] { true, false }, p.save_car_lamps);
@@ -139,6 +154,8 @@ namespace DALLERO.Tests.Toollib
 			Profile fresh = new Profile { save_car_gears = 9 };
 			Assert.True(fresh.OpenFile(Write("empty.ini", "[car]\n")));
 			Assert.Equal(9, fresh.save_car_gears);
+			Assert.Equal(new Rect(1, 2, 3, 4), fresh.save_view);
+			Assert.Equal(new Vector3(7, 8, 9), fresh.save_seat);
 			Assert.False(fresh.SaveFile(""));
 			Assert.False(fresh.OpenFile(""));
 		}
