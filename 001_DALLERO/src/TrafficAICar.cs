@@ -7,8 +7,8 @@ public class TrafficAICar : TrafficBaseCar
 {
 	public CARXCar m_car;
 
-	private float m_leftSingle;
-	private float m_rightSingle;
+	private float m_leftSignal;
+	private float m_rightSignal;
 
 	public Transform[] m_leftLight;
 	public Transform[] m_rightLight;
@@ -26,8 +26,8 @@ public class TrafficAICar : TrafficBaseCar
 		m_car.SetSteer(ast.steer, false);
 		m_car.brake = ast.brake;
 		m_car.accelerate = ast.accel;
-		m_leftSingle = ast.leftSingle;
-		m_rightSingle = ast.rightSingle;
+		m_leftSignal = ast.leftSignal;
+		m_rightSignal = ast.rightSignal;
 	}
 
 	public override void GetState(AIState state)
@@ -56,11 +56,11 @@ public class TrafficAICar : TrafficBaseCar
 
 		foreach (var n in m_leftLight)
 		{
-			n.renderer.enabled = show && m_leftSingle > 0;
+			n.renderer.enabled = show && m_leftSignal > 0;
 		}
 		foreach (var n in m_rightLight)
 		{
-			n.renderer.enabled = show && m_rightSingle > 0;
+			n.renderer.enabled = show && m_rightSignal > 0;
 		}
 	}
 }

@@ -150,8 +150,8 @@ namespace DALLERO.Traffic
 			float turn = 0;
 			if (a.after != null)
 				turn = SignedAngle(a.from != null ? a.target.position - a.from.position : to, a.after.position - a.target.position);
-			vs.leftSingle = turn < -20.0f ? 1 : 0;
-			vs.rightSingle = turn > 20.0f ? 1 : 0;
+			vs.leftSignal = turn < -20.0f ? 1 : 0;
+			vs.rightSignal = turn > 20.0f ? 1 : 0;
 		}
 
 		static FRoadPoint Pick(FRoadPoint p)

@@ -22,8 +22,8 @@ namespace DALLERO.Traffic.AI
 		public float steer;
 		public float brake;
 		public float accel;
-		public float leftSingle;
-		public float rightSingle;
+		public float leftSignal;
+		public float rightSignal;
 		// km/h
 		public float speed;
 		public float weight;
