@@ -18,9 +18,9 @@ public class ControlCarAttribute : MonoBehaviour
     private Transform rightTurnFlare;
     private Transform leftIndicator;
     private Transform rightIndicator;
-    private Transform handbrakeInicator;
-    private Transform farInicator;
-    private Transform seatbeltInicator; 
+    private Transform handbrakeIndicator;
+    private Transform farIndicator;
+    private Transform seatbeltIndicator; 
     #endregion
 
     #region 生命周期函数
@@ -53,9 +53,9 @@ public class ControlCarAttribute : MonoBehaviour
         rightIndicator = transform.Find("Inside/Indicator_Dashboards/Indicator_ForwardRight");
         leftTurnFlare = transform.Find("Outside/Flares/TurnLightFlares/T_Left");
         rightTurnFlare = transform.Find("Outside/Flares/TurnLightFlares/T_Right");
-        handbrakeInicator = transform.Find("Inside/Indicator_Dashboards/Indicator_HandBrake");
-        farInicator = transform.Find("Inside/Indicator_Dashboards/Indicator_HeadLight");
-        seatbeltInicator = transform.Find("Inside/Indicator_Dashboards/Indicator_Seatbelt");
+        handbrakeIndicator = transform.Find("Inside/Indicator_Dashboards/Indicator_HandBrake");
+        farIndicator = transform.Find("Inside/Indicator_Dashboards/Indicator_HeadLight");
+        seatbeltIndicator = transform.Find("Inside/Indicator_Dashboards/Indicator_Seatbelt");
     }
 
     private void ShowCarAttribute()
@@ -77,7 +77,7 @@ public class ControlCarAttribute : MonoBehaviour
                 Steer.transform.localEulerAngles = new Vector3(Steer.transform.localEulerAngles.x, Steer.transform.localEulerAngles.y, car.GetSteer() * 540f);
             nearLight.gameObject.SetActive(car.m_Nearlight);
             farLight.gameObject.SetActive(car.m_Farlight);
-            farInicator.gameObject.SetActive(car.m_Farlight);
+            farIndicator.gameObject.SetActive(car.m_Farlight);
             // One degree of needle per km/h, negated so the needle sweeps the other way round the
             // dial.
             speedPointer.localEulerAngles = new Vector3(speedPointer.localEulerAngles.x, speedPointer.localEulerAngles.y, -car.speedKMH);
@@ -89,8 +89,8 @@ public class ControlCarAttribute : MonoBehaviour
             leftTurnFlare.gameObject.SetActive((isflicker) && (car.m_ForwardLightLeft || car.m_DoubleFlush));
             rightIndicator.gameObject.SetActive((isflicker) && (car.m_ForwardLightRight || car.m_DoubleFlush));
             rightTurnFlare.gameObject.SetActive((isflicker) && (car.m_ForwardLightRight || car.m_DoubleFlush));
-            handbrakeInicator.gameObject.SetActive(car.handbrake > 0f);
-            seatbeltInicator.gameObject.SetActive(car.m_Seatbelt);
+            handbrakeIndicator.gameObject.SetActive(car.handbrake > 0f);
+            seatbeltIndicator.gameObject.SetActive(car.m_Seatbelt);
         }
     }
     #endregion
