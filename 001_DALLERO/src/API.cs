@@ -334,7 +334,7 @@ public class API
 		if(SceneManager.Instance.m_config.save_input_control == "Joystick")
 		{
 			FCarControlBase fcc = new FCarControlJoystickLogitech();
-			fcc.SetTranssion(new FCarTransAuto());
+			fcc.SetTransmission(new FCarTransAuto());
 			car.SetControl(fcc);
 		}
 	}

@@ -26,7 +26,7 @@ public class FCarControlBase
 	protected FCarControlGlobal m_global = new FCarControlGlobal();
 	protected FCarTransBase m_trans = new FCarTransReverse();
 
-	public void SetTranssion(FCarTransBase trans)
+	public void SetTransmission(FCarTransBase trans)
 	{
 		m_trans = trans;
 	}
