@@ -140,13 +140,13 @@ namespace DALLERO.Input
 
 
 
-		private Dictionary<string, FAxisItem> _AxisPoll = new Dictionary<string, FAxisItem>();
+		private Dictionary<string, FAxisItem> _AxisPool = new Dictionary<string, FAxisItem>();
 		
-		private Dictionary<string, FKey> _FKeyPoll = new Dictionary<string, FKey>();
+		private Dictionary<string, FKey> _FKeyPool = new Dictionary<string, FKey>();
 
-		private Dictionary<string, FKey> _FKeySettingPoll = new Dictionary<string, FKey>();
+		private Dictionary<string, FKey> _FKeySettingPool = new Dictionary<string, FKey>();
 
-		private Dictionary<string, FAxis> _FAxisPoll = new Dictionary<string, FAxis>();
+		private Dictionary<string, FAxis> _FAxisPool = new Dictionary<string, FAxis>();
 
 		private int hWnd;
 		
@@ -460,7 +460,7 @@ namespace DALLERO.Input
 		
 		public FAxisItem GetAxisItem(string key)
 		{
-			return _AxisPoll[key];
+			return _AxisPool[key];
 		}
 		
 		public bool isAxis(string key)
@@ -477,7 +477,7 @@ namespace DALLERO.Input
 		{
 			// True only when the key exists and at least one of its two slots is bound to
 			// something other than "None".
-			return _FKeyPoll.ContainsKey(key) && (_FKeyPoll[key]._primary != "None" || _FKeyPoll[key]._secondary != "None");
+			return _FKeyPool.ContainsKey(key) && (_FKeyPool[key]._primary != "None" || _FKeyPool[key]._secondary != "None");
 		}
 		
 		public static void ReadIntString()
@@ -781,21 +781,21 @@ namespace DALLERO.Input
 		/// </summary>
 		public void CloneSetting()
 		{
-			_FKeySettingPoll.Clear();
-			foreach (string k in _FKeyPoll.Keys) {
-				_FKeySettingPoll[k] = _FKeyPoll[k].Clone();
+			_FKeySettingPool.Clear();
+			foreach (string k in _FKeyPool.Keys) {
+				_FKeySettingPool[k] = _FKeyPool[k].Clone();
 			}
 		}
 		
 		/// <summary>
-		/// Every key in _FKeyPoll must also be in _FKeySettingPoll, or this throws
+		/// Every key in _FKeyPool must also be in _FKeySettingPool, or this throws
 		/// KeyNotFoundException. Call CloneSetting after loading or adding keys.
 		/// </summary>
 		public void ApplySetting()
 		{
-			foreach (string k in _FKeyPoll.Keys) {
-				_FKeyPoll[k]._primary = _FKeySettingPoll[k]._primary;
-				_FKeyPoll[k]._secondary = _FKeySettingPoll[k]._secondary;
+			foreach (string k in _FKeyPool.Keys) {
+				_FKeyPool[k]._primary = _FKeySettingPool[k]._primary;
+				_FKeyPool[k]._secondary = _FKeySettingPool[k]._secondary;
 			}
 		}
 		
@@ -814,18 +814,18 @@ namespace DALLERO.Input
 				return "...";
 			}
 			
-			if (!_FKeySettingPoll.ContainsKey(key))
+			if (!_FKeySettingPool.ContainsKey(key))
 			{
 				return "no key";
 			}
 			
 			if (input == 1)
 			{
-				return _FKeySettingPoll[key]._primary;
+				return _FKeySettingPool[key]._primary;
 			}
 			else if (input == 2)
 			{
-				return _FKeySettingPoll[key]._secondary;
+				return _FKeySettingPool[key]._secondary;
 			}
 			
 			return "no key";
@@ -836,7 +836,7 @@ namespace DALLERO.Input
 		/// </summary>
 		public void ChangeKey(string key, int input)
 		{
-			if (!_FKeySettingPoll.ContainsKey(key))
+			if (!_FKeySettingPool.ContainsKey(key))
 			{
 				return;
 			}
@@ -908,9 +908,9 @@ namespace DALLERO.Input
 					}
 				}
 				
-				foreach (string key in _AxisPoll.Keys)
+				foreach (string key in _AxisPool.Keys)
 				{
-					FAxisItem axis_item = _AxisPoll[key];
+					FAxisItem axis_item = _AxisPool[key];
 					// The thresholds follow the rest positions found by Calibrate. A Full axis
 					// rests near 1 and is bound as "-" once it drops below 0.8. A Zero axis rests
 					// near 0 and is bound as "+" once it rises above 0.2. A Half axis rests near
@@ -945,13 +945,13 @@ namespace DALLERO.Input
 		}
 		
 		/// <summary>
-		/// Writes only to the editable copy in _FKeySettingPoll. The live bindings change only when
+		/// Writes only to the editable copy in _FKeySettingPool. The live bindings change only when
 		/// ApplySetting runs. Slot 1 is primary and slot 2 is secondary; any other slot stores
 		/// nothing but still ends the scan.
 		/// </summary>
 		public void SetScanInput(string input)
 		{
-			FKey fkey = _FKeySettingPoll[scanKey];
+			FKey fkey = _FKeySettingPool[scanKey];
 			if (scanInput == 1)
 			fkey._primary = input;
 			if (scanInput == 2)
@@ -971,23 +971,23 @@ namespace DALLERO.Input
 		/// </summary>
 		public void CaliAxisType(string joystickaxis)
 		{
-			if(!_AxisPoll.ContainsKey(joystickaxis))
+			if(!_AxisPool.ContainsKey(joystickaxis))
 			{
-				_AxisPoll[joystickaxis] = new FAxisItem();
-				_AxisPoll[joystickaxis].name = joystickaxis;
+				_AxisPool[joystickaxis] = new FAxisItem();
+				_AxisPool[joystickaxis].name = joystickaxis;
 			}
 			float tempvalue = _GetAxis(joystickaxis);
 			if(tempvalue > 0.4f && tempvalue < 0.6f)
 			{
-				_AxisPoll[joystickaxis].type = AxisType.Half;
+				_AxisPool[joystickaxis].type = AxisType.Half;
 			}
 			else if(tempvalue > 0.9f)
 			{
-				_AxisPoll[joystickaxis].type = AxisType.Full;
+				_AxisPool[joystickaxis].type = AxisType.Full;
 			}
 			else if(tempvalue < 0.1f)
 			{
-				_AxisPoll[joystickaxis].type = AxisType.Zero;
+				_AxisPool[joystickaxis].type = AxisType.Zero;
 			}
 		}
 		
@@ -1019,31 +1019,31 @@ namespace DALLERO.Input
 		
 		public FAxis GetFAxis(string name)
 		{
-			if(_FAxisPoll.ContainsKey(name)) 
-				return _FAxisPoll[name];
+			if(_FAxisPool.ContainsKey(name)) 
+				return _FAxisPool[name];
 			return null;
 		}
 
 		public void SetAxis(string name, string negativeInput, string positiveInput)
 		{
-			if(_FAxisPoll.ContainsKey(name)) 
-				_FAxisPoll[name].SetFAxis(negativeInput, positiveInput);
+			if(_FAxisPool.ContainsKey(name)) 
+				_FAxisPool[name].SetFAxis(negativeInput, positiveInput);
 			else
-				_FAxisPoll[name] = new FAxis(name, negativeInput, positiveInput);
+				_FAxisPool[name] = new FAxis(name, negativeInput, positiveInput);
 		}
 		
 		public FKey GetFKey(string name)
 		{
-			if(_FKeyPoll.ContainsKey(name)) return _FKeyPoll[name];
+			if(_FKeyPool.ContainsKey(name)) return _FKeyPool[name];
 			return null;
 		}
 
 		public void SetKey(string name, string primary, string secondary)
 		{
-			if(!_FKeyPoll.ContainsKey(name))
-				_FKeyPoll[name] = new FKey(name, primary, secondary);
+			if(!_FKeyPool.ContainsKey(name))
+				_FKeyPool[name] = new FKey(name, primary, secondary);
 			else
-				_FKeyPoll[name].SetFKey(primary, secondary);
+				_FKeyPool[name].SetFKey(primary, secondary);
 		}
 
 		public void LoadInput(string filename)
@@ -1066,22 +1066,22 @@ namespace DALLERO.Input
 			
 			// Each pool is replaced only after deserialization succeeds, and entries are keyed by
 			// their stored names. A duplicate name keeps the last one read.
-			_AxisPoll.Clear();
+			_AxisPool.Clear();
 			foreach (FAxisItem item in indump._saveAxisItem)
 			{
-				_AxisPoll[item.name] = item;
+				_AxisPool[item.name] = item;
 			}
 
-			_FKeyPoll.Clear();
+			_FKeyPool.Clear();
 			foreach (FKey item in indump._saveFKey)
 			{
-				_FKeyPoll[item._name] = item;
+				_FKeyPool[item._name] = item;
 			}
 			
-			_FAxisPoll.Clear();
+			_FAxisPool.Clear();
 			foreach (FAxis item in indump._saveFAxis)
 			{
-				_FAxisPoll[item._name] = item;
+				_FAxisPool[item._name] = item;
 			}
 
 		}
@@ -1094,17 +1094,17 @@ namespace DALLERO.Input
 			FileInfo info = new FileInfo(filename);
 			FInputDump indump = new FInputDump();
 			
-			foreach (FAxisItem item in _AxisPoll.Values)
+			foreach (FAxisItem item in _AxisPool.Values)
 			{
 				indump._saveAxisItem.Add(item);
 			}
 			
-			foreach (FKey item in _FKeyPoll.Values)
+			foreach (FKey item in _FKeyPool.Values)
 			{
 				indump._saveFKey.Add(item);
 			}
 			
-			foreach (FAxis item in _FAxisPoll.Values)
+			foreach (FAxis item in _FAxisPool.Values)
 			{
 				indump._saveFAxis.Add(item);
 			}
@@ -1122,7 +1122,7 @@ namespace DALLERO.Input
 		/// </summary>
 		public void SetDefault()
 		{
-			foreach (FKey item in _FKeySettingPoll.Values)
+			foreach (FKey item in _FKeySettingPool.Values)
 			{
 				item.SetAsDefault();
 			}
@@ -1171,7 +1171,7 @@ namespace DALLERO.Input
 		{
 			get
 			{
-				foreach (FKey item in _FKeyPoll.Values)
+				foreach (FKey item in _FKeyPool.Values)
 				{
 					if (item.isPress)
 						return true;
@@ -1184,7 +1184,7 @@ namespace DALLERO.Input
 		{
 			get
 			{
-				foreach (FAxis item in _FAxisPoll.Values)
+				foreach (FAxis item in _FAxisPool.Values)
 				{
 					// Counts an axis as active once its value is more than 0.2 away from zero in
 					// either direction.
@@ -1252,9 +1252,9 @@ namespace DALLERO.Input
 					}
 				}
 				
-				foreach (string key in _AxisPoll.Keys)
+				foreach (string key in _AxisPool.Keys)
 				{
-					FAxisItem axis_item = _AxisPoll[key];
+					FAxisItem axis_item = _AxisPool[key];
 					if (axis_item.type == AxisType.Full && key.Contains("-") && _GetAxis(key) < 0.8f)
 					{
 						return true;
