@@ -150,20 +150,20 @@ namespace DALLERO.Toollib
 
                     if (field.FieldType == typeof(bool[]) && strKeys.Length >= 3)
                     {
-                        string intstr = pIni.ReadString(strKeys[1], strKeys[2], "");
-                        if (intstr == "")
+                        string boolstr = pIni.ReadString(strKeys[1], strKeys[2], "");
+                        if (boolstr == "")
                         {
                             field.SetValue(this, new bool[] { });
                             continue;
                         }
-                        string[] intvals = intstr.Split(",".ToCharArray());
-                        bool[] ints = new bool[intvals.Length];
-                        for (int i = 0; i < intvals.Length; i++)
+                        string[] boolvals = boolstr.Split(",".ToCharArray());
+                        bool[] bools = new bool[boolvals.Length];
+                        for (int i = 0; i < boolvals.Length; i++)
                         {
                             // Each element is true only for the exact text "1".
-                            ints[i] = intvals[i] == "1" ? true : false;
+                            bools[i] = boolvals[i] == "1" ? true : false;
                         }
-                        field.SetValue(this, ints);
+                        field.SetValue(this, bools);
                     }
                 }
             }
@@ -287,32 +287,32 @@ namespace DALLERO.Toollib
                     if (field.FieldType == typeof(float[]) && strKeys.Length >= 3)
                     {
                         float[] floats = (float[])field.GetValue(this);
-                        string floetstr = "";
+                        string floatstr = "";
                         foreach (float i in floats)
                         {
                             // Written with a '.' decimal mark whatever the culture, so the comma
                             // stays the list separator.
-                            floetstr += i.ToString(CultureInfo.InvariantCulture);
-                            floetstr += ",";
+                            floatstr += i.ToString(CultureInfo.InvariantCulture);
+                            floatstr += ",";
                         }
-                        if (floetstr != "")
-                            floetstr = floetstr.Substring(0, floetstr.Length - 1);
-                        pIni.WriteString(strKeys[1], strKeys[2], floetstr);
+                        if (floatstr != "")
+                            floatstr = floatstr.Substring(0, floatstr.Length - 1);
+                        pIni.WriteString(strKeys[1], strKeys[2], floatstr);
                     }
 
                     if (field.FieldType == typeof(bool[]) && strKeys.Length >= 3)
                     {
-                        bool[] ints = (bool[])field.GetValue(this);
-                        string intstr = "";
-                        foreach (bool i in ints)
+                        bool[] bools = (bool[])field.GetValue(this);
+                        string boolstr = "";
+                        foreach (bool i in bools)
                         {
                             // Stored as 1/0 per element, e.g. {true,false} gives "1,0".
-                            intstr += (i ? "1" : "0");
-                            intstr += ",";
+                            boolstr += (i ? "1" : "0");
+                            boolstr += ",";
                         }
-                        if (intstr != "")
-                            intstr = intstr.Substring(0, intstr.Length - 1);
-                        pIni.WriteString(strKeys[1], strKeys[2], intstr);
+                        if (boolstr != "")
+                            boolstr = boolstr.Substring(0, boolstr.Length - 1);
+                        pIni.WriteString(strKeys[1], strKeys[2], boolstr);
                     }
                 }
             }
