@@ -45,7 +45,7 @@ namespace DALLERO.Toollib
             int row = 0;
             // Turns CRLF into LF so the split below sees one line ending. A trailing newline
             // produces a last row holding one empty cell.
-            string str = tabAsset.text.Clone() as string;
+            string str = tabAsset.text;
             str = str.Replace("\r\n", "\n");
             foreach (string s in str.Split('\n'))
             {
