@@ -74,7 +74,7 @@ public class ControlCarAttribute : MonoBehaviour
             // The wheel turns up to 540 degrees each way, e.g. 0.5 gives 270; values outside -1..1
             // leave it at its last angle.
             if (car.GetSteer() >= -1f && car.GetSteer() <= 1f)
-                Steer.transform.localEulerAngles = new Vector3(Steer.transform.localEulerAngles.x, Steer.transform.localEulerAngles.y, car.GetSteer() * 540f);
+                Steer.localEulerAngles = new Vector3(Steer.localEulerAngles.x, Steer.localEulerAngles.y, car.GetSteer() * 540f);
             nearLight.gameObject.SetActive(car.m_Nearlight);
             farLight.gameObject.SetActive(car.m_Farlight);
             farIndicator.gameObject.SetActive(car.m_Farlight);
