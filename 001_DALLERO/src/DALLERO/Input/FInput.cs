@@ -899,10 +899,10 @@ namespace DALLERO.Input
 				{
 					for(int dir = 0; dir < 8; dir++)
 					{
-						string poveit = "JoystickPov"+ poviter.ToString() + "_" + dir.ToString();
-						if(_GetKey(poveit))
+						string pov_key = "JoystickPov"+ poviter.ToString() + "_" + dir.ToString();
+						if(_GetKey(pov_key))
 						{
-							SetScanInput(poveit);
+							SetScanInput(pov_key);
 							return;
 						}
 					}
@@ -1244,8 +1244,8 @@ namespace DALLERO.Input
 				{
 					for(int dir = 0; dir < 8; dir++)
 					{
-						string poveit = "JoystickPov"+ poviter.ToString() + "_" + dir.ToString();
-						if(_GetKey(poveit))
+						string pov_key = "JoystickPov"+ poviter.ToString() + "_" + dir.ToString();
+						if(_GetKey(pov_key))
 						{
 							return true;
 						}
